@@ -1,0 +1,87 @@
+using UnityEngine;
+using vp_FPSamples;
+/// <summary>
+/// Follows the player until Speed is called. After that it drifts forward on its own from the crash
+/// point.
+/// </summary>
+public class CameraController : MonoBehaviour
+{
+    static CameraController _instance;
+
+    public static CameraController Instance
+    {
+        get
+        {
+            if (!_instance)
+            {
+                _instance = FindObjectOfType<CameraController>();
+            }
+
+            return _instance;
+        }
+    }
+
+    Transform aim;
+
+    bool isCrash;
+    float speed;
+    GameObject foo;
+    float crashpoint;
+    public Vector3 outlength;
+    // Use this for initialization
+    void Start()
+    {
+        aim = GameObject.FindGameObjectWithTag("Player").transform;
+        // Empty helper object. After a crash it is moved forward and the camera trails 9 units
+        // behind its z.
+        foo = new GameObject();
+    }
+
+    void FixedUpdate()
+    {
+        Position();
+    }
+
+    void Update()
+    {
+
+    }
+
+    void Position()
+    {
+        if (!isCrash)
+        {
+            // y and z track the player plus the outlength offset.
+            transform.position = new Vector3(
+                transform.position.x + outlength.x,
+                aim.position.y + outlength.y,
+                aim.position.z + outlength.z);
+        }
+        else
+        {
+            // The 0.1 is added after the multiply, so foo advances at least 0.1 per step even at
+            // speed 0.
+            foo.transform.Translate(Vector3.forward * (Time.deltaTime * speed+0.1f));
+            transform.position = new Vector3(
+                transform.position.x,
+                transform.position.y,
+                foo.transform.position.z-9f);
+        }
+
+    }
+
+    /// <summary>
+    /// v is the z where the drift starts. spd is its forward speed.
+    /// </summary>
+    public void Speed(float spd,float v)
+    {
+        isCrash = true;
+        speed = spd;
+        foo.transform.position = new Vector3(
+               0,
+               0,
+               v);
+        crashpoint = v;
+    }
+
+}
