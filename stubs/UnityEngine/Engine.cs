@@ -112,9 +112,9 @@ namespace UnityEngine
                 DestroyPending();
             }
             Time.deltaTime = frameDelta;
-            foreach (MonoBehaviour b in Running()) b.Message("Update");
             foreach (Action e in uiEvents.ToList()) e();
             uiEvents.Clear();
+            foreach (MonoBehaviour b in Running()) b.Message("Update");
             foreach (Coroutine c in coroutines.ToList())
                 if (!c.done && c.Due && !c.Step()) c.Stop();
             GameObject cam = GameObject.FindGameObjectWithTag("MainCamera");
@@ -125,7 +125,7 @@ namespace UnityEngine
             if (pendingLevel >= 0) LoadScene(pendingLevel);
         }
 
-        // A UI event (a button's persistent call) runs in the next frame's Update, as the event system's do.
+        // A UI event (a button's persistent call) runs first in the next frame's Update, as the event system's do.
         public static void Post(Action uiEvent) { uiEvents.Add(uiEvent); }
 
         // Runs that much game time in frames of 1/60 s.
