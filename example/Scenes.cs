@@ -245,8 +245,8 @@ public static class Scenes
         ai.body = Obj("body", enemy.transform).transform;
         ai.wheel = Wheels(ai.body);
         ai.original = Probe("original", enemy.transform, 0, 1.5f, 0);
-        ai.original_left = Probe("original_left", enemy.transform, -0.8f, 1.5f, 0);
-        ai.original_right = Probe("original_right", enemy.transform, 0.8f, 1.5f, 0);
+        ai.original_left = Probe("original_left", enemy.transform, -2.5f, 1.5f, 0);
+        ai.original_right = Probe("original_right", enemy.transform, 2.5f, 1.5f, 0);
         ai.back = Probe("back", enemy.transform, 0, -1.5f, 180);
         ai.fire = Obj("fire", enemy.transform, false);
         ai.fire.transform.localPosition = new Vector3(0, 1, -2.5f);
