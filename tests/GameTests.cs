@@ -153,10 +153,10 @@ public class GameTests : Play
     {
         StartRun();
         GameObject ahead = Place(Map.botsCar[0], 4, 100), far = Place(Map.botsCar[0], 4, 260), behind = Place(Map.botsCar[0], 4, -60);
-        GameObject enemyFar = Place(Map.EnemyCar[0], 4, 260);
+        GameObject enemyFar = Place(Map.EnemyCar[0], 4, 260), enemyBehind = Place(Map.EnemyCar[0], -4, -70);
         Wait(1.1f);
         Assert.True(ahead);
-        Assert.False(far || behind || enemyFar);
+        Assert.False(far || behind || enemyFar || enemyBehind);
         Assert.True(Map.needtospawn);
         Assert.InRange(Map.timer, 9, 15);
     }
