@@ -51,6 +51,15 @@ public static class Scenes
         return box;
     }
 
+    // A car body: tagged, with a Rigidbody and its box.
+    static GameObject Vehicle(string name, string tag)
+    {
+        GameObject car = Obj(name, null, true, tag);
+        car.AddComponent<Rigidbody>();
+        Box(car, new Vector3(0, 1, 0), new Vector3(2, 2, 4));
+        return car;
+    }
+
     static Transform[] Wheels(Transform body)
     {
         Transform[] wheels = new Transform[4];
@@ -87,9 +96,7 @@ public static class Scenes
         GameObject[] cars = new GameObject[CarCount];
         for (int i = 0; i < CarCount; i++)
         {
-            GameObject car = Obj("Car" + i, null, true, "Player");
-            car.AddComponent<Rigidbody>();
-            Box(car, new Vector3(0, 1, 0), new Vector3(2, 2, 4));
+            GameObject car = Vehicle("Car" + i, "Player");
             PlayerCarController pc = car.AddComponent<PlayerCarController>();
             pc.maxSpeed = 50 + 10 * i;
             pc.Hp = 100 + 20 * i;
@@ -216,9 +223,7 @@ public static class Scenes
 
     static GameObject BotCar()
     {
-        GameObject bot = Obj("BotCar", null, true, "botcar");
-        bot.AddComponent<Rigidbody>();
-        Box(bot, new Vector3(0, 1, 0), new Vector3(2, 2, 4));
+        GameObject bot = Vehicle("BotCar", "botcar");
         BotsCarController bc = bot.AddComponent<BotsCarController>();
         bc.wheel = Wheels(bot.transform);
         bc.boom = Boom(bot.transform);
@@ -235,9 +240,7 @@ public static class Scenes
 
     static GameObject EnemyCar()
     {
-        GameObject enemy = Obj("EnemyCar", null, true, "botcar");
-        enemy.AddComponent<Rigidbody>();
-        Box(enemy, new Vector3(0, 1, 0), new Vector3(2, 2, 4));
+        GameObject enemy = Vehicle("EnemyCar", "botcar");
         AIcar ai = enemy.AddComponent<AIcar>();
         ai.acceleration = 3;
         ai.handling = 5;

@@ -74,23 +74,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void BuyingACarTakesItsPriceAndSelectsIt()
-    {
-        PlayerPrefs.SetInt("money", 5000);
-        Load(0);
-        Do("MenuManager.SpawnCar");
-        Do("MenuManager.Next");
-        Do("MenuManager.BuyACar");
-        Assert.Equal(2000, Pref("money"));
-        Assert.Equal(1, Pref("BoughtCar1"));
-        Assert.Equal(1, Pref("currCar"));
-        Assert.False(Shown("LockPanel"));
-        Assert.True(Shown("GradePanel"));
-        Assert.True(Shown("btn_next"));
-    }
-
-    [Fact]
-    public void ACarTooDearIsRefusedAndTheEarlierSelectionKept()
+    public void BuyingACarTakesItsPriceAndSelectsItOnlyWithEnoughMoney()
     {
         PlayerPrefs.SetInt("money", 5000);
         Load(0);
@@ -102,6 +86,14 @@ public class MenuTests : Play
         Assert.Equal(0, Pref("BoughtCar2"));
         Assert.Equal(0, Pref("currCar"));
         Assert.True(Shown("LockPanel"));
+        Do("MenuManager.Prev");
+        Do("MenuManager.BuyACar");
+        Assert.Equal(2000, Pref("money"));
+        Assert.Equal(1, Pref("BoughtCar1"));
+        Assert.Equal(1, Pref("currCar"));
+        Assert.False(Shown("LockPanel"));
+        Assert.True(Shown("GradePanel"));
+        Assert.True(Shown("btn_next"));
     }
 
     [Theory]
