@@ -110,6 +110,9 @@ public class GameTests : Play
         float[] starts = Engine.SceneObjects.Where(g => g.name == "BlockDesert(Clone)").Select(g => g.transform.position.z).OrderBy(z => z).ToArray();
         Assert.Equal(Enumerable.Range(2, 7).Select(i => 100f * i), starts.Select(z => (float)System.Math.Round(z)));
         Assert.InRange(Player.position.z, 136, 200);
+        Assert.Equal(1, Count("EnemyCar(Clone)"));
+        Assert.False(Map.needtospawn);
+        Assert.All(Engine.SceneObjects.Where(g => g.name == "BotCar(Clone)"), b => Assert.True(b.transform.position.z > Player.position.z));
     }
 
     [Fact]
