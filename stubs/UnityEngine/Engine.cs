@@ -38,16 +38,15 @@ namespace UnityEngine
         }
 
         // Takes the object and its children out of the scene: no messages, never found.
-        public static T MakePrefab<T>(T prefab) where T : Object
+        public static GameObject MakePrefab(GameObject prefab)
         {
-            GameObject root = prefab as GameObject ?? (prefab as Component).gameObject;
-            foreach (GameObject g in root.Hierarchy()) g.inScene = false;
+            foreach (GameObject g in prefab.Hierarchy()) g.inScene = false;
             return prefab;
         }
 
         public static void LoadScene(int index)
         {
-            List<GameObject> old = SceneObjects.ToList();
+            IEnumerable<GameObject> old = SceneObjects;
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (b.gameObject.inScene && b.awoken) b.Message("OnDestroy");
             foreach (GameObject g in old) g.destroyedSelf = true;
@@ -80,9 +79,15 @@ namespace UnityEngine
             if (b.enabled && !b.destroyed) b.Message("OnEnable");
         }
 
+        // Enabled, not destroyed, and on an active object of the scene.
+        static bool Live(MonoBehaviour b)
+        {
+            return b.enabled && !b.destroyed && b.gameObject.inScene && b.gameObject.activeInHierarchy;
+        }
+
         static IEnumerable<MonoBehaviour> Running()
         {
-            return behaviours.ToList().Where(b => b.started && b.enabled && !b.destroyed && b.gameObject.inScene && b.gameObject.activeInHierarchy);
+            return behaviours.ToList().Where(b => b.started && Live(b));
         }
 
         public static void Frame(float dt)
@@ -96,7 +101,7 @@ namespace UnityEngine
             {
                 any = false;
                 foreach (MonoBehaviour b in behaviours.ToList())
-                    if (!b.started && b.enabled && !b.destroyed && b.gameObject.inScene && b.gameObject.activeInHierarchy)
+                    if (!b.started && Live(b))
                     {
                         any = b.started = true;
                         b.Message("Start");

@@ -143,9 +143,10 @@ namespace UnityEngine
                 c.last = now;
             }
             HashSet<(Collider, Collider)> found = new HashSet<(Collider, Collider)>();
+            bool[] moving = all.Select(c => c.attachedRigidbody != null).ToArray();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
-                    if ((all[i].attachedRigidbody != null || all[j].attachedRigidbody != null) && swept[all[i]].Intersects(swept[all[j]]))
+                    if ((moving[i] || moving[j]) && swept[all[i]].Intersects(swept[all[j]]))
                         found.Add((all[i], all[j]));
             foreach ((Collider a, Collider b) in found.Where(p => !touching.Contains(p)).ToList())
                 Contact(a, b, "Enter");
