@@ -24,6 +24,9 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(g => g.inScene && !g.destroyed).ToList(); } }
 
+        // What searches and the physics see: the active objects of the loaded scene.
+        internal static IEnumerable<GameObject> ActiveObjects { get { return SceneObjects.Where(g => g.activeInHierarchy); } }
+
         // Starts afresh: time, keys, log and the PlayerPrefs file at prefsPath.
         public static void Boot(string prefsPath, params Action[] scenes)
         {

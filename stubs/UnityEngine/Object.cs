@@ -43,8 +43,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return Engine.SceneObjects.Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c));
+            return Engine.ActiveObjects.SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c));
         }
     }
 
@@ -128,12 +127,12 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return Engine.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return Engine.ActiveObjects.FirstOrDefault(g => g.name == name);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            return Engine.SceneObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+            return Engine.ActiveObjects.FirstOrDefault(g => g.tag == tag);
         }
     }
 

@@ -127,12 +127,12 @@ namespace UnityEngine
 
         static List<Collider> Colliders()
         {
-            return Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            return Engine.ActiveObjects.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
         }
 
         internal static void Step()
         {
-            foreach (Rigidbody rb in Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()))
+            foreach (Rigidbody rb in Engine.ActiveObjects.SelectMany(g => g.components.OfType<Rigidbody>()))
                 rb.transform.position += rb.velocity * Time.fixedDeltaTime;
             List<Collider> all = Colliders();
             Dictionary<Collider, Bounds> swept = new Dictionary<Collider, Bounds>();
