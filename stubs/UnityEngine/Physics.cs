@@ -38,9 +38,9 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
-                    if (t.gameObject.GetComponent<Rigidbody>() != null) return t.gameObject.GetComponent<Rigidbody>();
-                return null;
+                Rigidbody rb = null;
+                for (Transform t = transform; rb == null && t != null; t = t.parent) rb = t.gameObject.GetComponent<Rigidbody>();
+                return rb;
             }
         }
     }
