@@ -125,16 +125,17 @@ namespace UnityEngine
     {
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> Colliders()
+        static List<Collider> Colliders(IEnumerable<GameObject> active)
         {
-            return Engine.ActiveObjects.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            return active.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
         }
 
         internal static void Step()
         {
-            foreach (Rigidbody rb in Engine.ActiveObjects.SelectMany(g => g.components.OfType<Rigidbody>()))
+            List<GameObject> active = Engine.ActiveObjects.ToList();
+            foreach (Rigidbody rb in active.SelectMany(g => g.components.OfType<Rigidbody>()))
                 rb.transform.position += rb.velocity * Time.fixedDeltaTime;
-            List<Collider> all = Colliders();
+            List<Collider> all = Colliders(active);
             Dictionary<Collider, Bounds> swept = new Dictionary<Collider, Bounds>();
             foreach (Collider c in all)
             {
@@ -182,7 +183,7 @@ namespace UnityEngine
         {
             hit = new RaycastHit { distance = float.MaxValue };
             Vector3 d = direction.normalized;
-            foreach (Collider c in Colliders().Where(c => !c.isTrigger))
+            foreach (Collider c in Colliders(Engine.ActiveObjects).Where(c => !c.isTrigger))
             {
                 Bounds box = c.WorldBounds().Grow(radius);
                 if (box.Contains(origin)) continue;
