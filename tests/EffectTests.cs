@@ -79,8 +79,7 @@ public class EffectTests : Play
     public void BulletsAreRemovedHalfASecondAfterStart()
     {
         StartRun();
-        Do("GameManager.Shoot true");
-        Do("GameManager.Shoot false");
+        ShootOnce();
         Wait(0.45f);
         Assert.Equal(1, Count("Bullet(Clone)"));
         Wait(0.1f);

@@ -17,12 +17,6 @@ public class GameTests : Play
         return (GameObject)Object.Instantiate(prefab, new Vector3(x, 0, Player.position.z + ahead), Quaternion.identity);
     }
 
-    static void ShootOnce()
-    {
-        Do("GameManager.Shoot true");
-        Do("GameManager.Shoot false");
-    }
-
     [Fact]
     public void ARunStartsWithTheSelectedCarAndItsStoredStats()
     {

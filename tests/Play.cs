@@ -46,6 +46,12 @@ public abstract class Play : IDisposable
         Engine.Frame(1 / 60f);
     }
 
+    protected static void ShootOnce()
+    {
+        Do("GameManager.Shoot true");
+        Do("GameManager.Shoot false");
+    }
+
     protected static void Wait(float seconds) { Engine.Run(seconds); }
 
     protected static GameObject Obj(string name) { return Engine.SceneObjects.FirstOrDefault(g => g.name == name); }
