@@ -51,9 +51,9 @@ public class CameraController : MonoBehaviour
     {
         if (!isCrash)
         {
-            // y and z track the player plus the outlength offset.
+            // y and z track the player plus the outlength offset; x stays at the offset.
             transform.position = new Vector3(
-                transform.position.x + outlength.x,
+                outlength.x,
                 aim.position.y + outlength.y,
                 aim.position.z + outlength.z);
         }

@@ -306,10 +306,12 @@ public class GameTests : Play
     public void TheCameraFollowsThenDriftsOnFromTheCrashPoint()
     {
         StartRun();
-        Wait(1);
         Transform cam = Obj("Main Camera").transform;
+        cam.GetComponent<CameraController>().outlength.x = 2;
+        Wait(1);
         Assert.Equal(Player.position.z - 12, cam.position.z, 0);
         Assert.Equal(5, cam.position.y, 3);
+        Assert.Equal(2, cam.position.x, 3);
         Game.health = 5;
         Place(Map.botsCar[0], 0, 3);
         Wait(0.1f);
