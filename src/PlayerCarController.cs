@@ -205,6 +205,7 @@ public class PlayerCarController : MonoBehaviour {
 			// At zero health the camera gets the current speed and z. This branch leaves the
 			// bullet and the health UI untouched.
 			if (GameManager.Instance.health <= 0) {
+				crash = true;
 				CameraController.Instance.Speed (speed, transform.position.z);
 				rb.velocity = new Vector3 (0, 0, 30);
 				rb.AddForce (-Vector3.forward * 25, ForceMode.Impulse);
@@ -239,6 +240,7 @@ public class PlayerCarController : MonoBehaviour {
 		// This runs for every collision, not just bot cars. While health is above zero, the other
 		// object is destroyed.
 		if (GameManager.Instance.health <= 0) {
+				crash = true;
 				CameraController.Instance.Speed (speed, transform.position.z);
 				rb.velocity = new Vector3 (0, 0, 30);
 				rb.AddForce (-Vector3.forward * 25, ForceMode.Impulse);

@@ -230,8 +230,10 @@ public class GameTests : Play
         Assert.Equal(1040, Pref("money"));
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(ads + 1, Logged("Show ADS"));
+        Do("press D");
         Wait(1);
         Assert.Equal(1040, Pref("money"));
+        Assert.Equal(0, PlayerCarController.Instance.angle);
     }
 
     [Fact]
