@@ -52,7 +52,7 @@ public class MapGenerator : MonoBehaviour
         // leaves spawnPoint unchanged.
         if (PlayerPrefs.GetInt("currmap") == 3)
         {
-            GameObject block = Instantiate(block_Jungle[Random.Range(0, block_Jungle.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
+            GameObject block = Instantiate(block_Jungle[Random.Range(0, block_Jungle.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             // Child index 3 of every block prefab marks its end, so each prefab needs at least
             // four children.
@@ -61,21 +61,21 @@ public class MapGenerator : MonoBehaviour
 
         if (PlayerPrefs.GetInt("currmap") == 0)
         {
-            GameObject block = Instantiate(block_Winter[Random.Range(0, block_Winter.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
+            GameObject block = Instantiate(block_Winter[Random.Range(0, block_Winter.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
 
         if (PlayerPrefs.GetInt("currmap") == 2)
         {
-            GameObject block = Instantiate(block_Desert[Random.Range(0, block_Desert.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
+            GameObject block = Instantiate(block_Desert[Random.Range(0, block_Desert.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
 
         if (PlayerPrefs.GetInt("currmap") == 1)
         {
-            GameObject block = Instantiate(block_Grass[Random.Range(0, block_Grass.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
+            GameObject block = Instantiate(block_Grass[Random.Range(0, block_Grass.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
@@ -84,7 +84,7 @@ public class MapGenerator : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("currmap") == 3)
         {
-            GameObject block = Instantiate(block_Jungle[Random.Range(0, block_Jungle.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
+            GameObject block = Instantiate(block_Jungle[Random.Range(0, block_Jungle.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
 
@@ -92,7 +92,7 @@ public class MapGenerator : MonoBehaviour
 
         if (PlayerPrefs.GetInt("currmap") == 0)
         {
-            GameObject block = Instantiate(block_Winter[Random.Range(0, block_Winter.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
+            GameObject block = Instantiate(block_Winter[Random.Range(0, block_Winter.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
 
@@ -100,7 +100,7 @@ public class MapGenerator : MonoBehaviour
 
         if (PlayerPrefs.GetInt("currmap") == 2)
         {
-            GameObject block = Instantiate(block_Desert[Random.Range(0, block_Desert.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
+            GameObject block = Instantiate(block_Desert[Random.Range(0, block_Desert.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
 
@@ -108,7 +108,7 @@ public class MapGenerator : MonoBehaviour
 
         if (PlayerPrefs.GetInt("currmap") == 1)
         {
-            GameObject block = Instantiate(block_Grass[Random.Range(0, block_Grass.Length - 1)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
+            GameObject block = Instantiate(block_Grass[Random.Range(0, block_Grass.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
             Quaternion.Euler(270, -90, 0)) as GameObject;
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
@@ -124,13 +124,13 @@ public class MapGenerator : MonoBehaviour
             int randomLine = Random.Range(0, 2);
             if (randomLine == 0)
             {
-                Instantiate(botsCar[Random.Range(0, botsCar.Length - 1)],
+                Instantiate(botsCar[Random.Range(0, botsCar.Length)],
                    new Vector3(line[Random.Range(0, 2)] + Random.Range(0f, 1f), 0f, player.position.z + Random.Range(150f,300f)),
                    Quaternion.Euler(0, 0, 0));
             }
             else
             {
-                Instantiate(botsCar[Random.Range (0,botsCar.Length-1)],
+                Instantiate(botsCar[Random.Range (0,botsCar.Length)],
                     new Vector3(line[Random.Range(2, 4)]+Random.Range(0f,1f),0f,player.position.z + Random.Range(150f, 300f)),
                     Quaternion.Euler(0, 0, 0));
             }
@@ -150,13 +150,13 @@ public class MapGenerator : MonoBehaviour
                 int randomLine = Random.Range(0, 2);
                 if (randomLine == 0)
                 {
-                    Instantiate(EnemyCar[Random.Range(0, EnemyCar.Length - 1)],
+                    Instantiate(EnemyCar[Random.Range(0, EnemyCar.Length)],
                        new Vector3(line[Random.Range(1, 2)] + Random.Range(0f, 1f), 0f, player.position.z + (Random.Range(40,60))),
                        Quaternion.Euler(0, 0, 0));
                 }
                 else
                 {
-                    Instantiate(EnemyCar[Random.Range(0, EnemyCar.Length - 1)],
+                    Instantiate(EnemyCar[Random.Range(0, EnemyCar.Length)],
                         new Vector3(line[Random.Range(2, 3)] + Random.Range(0f, 1f), 0f, player.position.z + (Random.Range(40, 60))),
                         Quaternion.Euler(0, 0, 0));
                 }
