@@ -139,7 +139,7 @@ public class AIcar : MonoBehaviour {
                 }
             }
         }
-        body.rotation = Quaternion.Euler(body.rotation.x, -angle, 0);
+        body.rotation = Quaternion.Euler(body.rotation.eulerAngles.x, -angle, 0);
     }
 
     void Moving()                                     // Движение машины

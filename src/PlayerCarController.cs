@@ -134,7 +134,7 @@ public class PlayerCarController : MonoBehaviour {
 									angle += 0.6f;
 							}
 					}
-					body.rotation = Quaternion.Euler (body.rotation.x, -angle, 0.0f);
+					body.rotation = Quaternion.Euler (body.rotation.eulerAngles.x, -angle, 0.0f);
 			
 
 
@@ -151,20 +151,20 @@ public class PlayerCarController : MonoBehaviour {
 				
 			}
 			// Pitch is levelled every frame before throttle or brake tilt it by ±2 degrees.
-			body.rotation = Quaternion.Euler (0.0f, body.rotation.y, body.rotation.z);
+			body.rotation = Quaternion.Euler (0.0f, body.rotation.eulerAngles.y, body.rotation.eulerAngles.z);
 			if (Input.GetKey (KeyCode.W) || gm.f) {
 			if (speed < maxSpeed) {
 				// Throttle adds 10 × acceleration per second; acceleration 3 gives +30/s. One
 				// frame's step can carry speed past maxSpeed.
 				speed += Time.deltaTime * 10 * acceleration;
-				body.rotation = Quaternion.Euler (-2.0f, body.rotation.y, body.rotation.z);
+				body.rotation = Quaternion.Euler (-2.0f, body.rotation.eulerAngles.y, body.rotation.eulerAngles.z);
 			}
 			SoundManager.Instance.Sound (1);
 			}
 			if (Input.GetKey (KeyCode.S ) || gm.s) {
 			if (speed > 1f) {
 				speed -= Time.deltaTime * 10 * acceleration;
-				body.rotation = Quaternion.Euler (2.0f, body.rotation.y, body.rotation.z);
+				body.rotation = Quaternion.Euler (2.0f, body.rotation.eulerAngles.y, body.rotation.eulerAngles.z);
 			}
 			
 		}

@@ -82,7 +82,7 @@ public class PlayerMotoController : MonoBehaviour {
 			
 				ThisTransform.Translate (Vector3.right * Time.deltaTime * handling);
 			
-			body.rotation = Quaternion.Euler (body.rotation.x, 3.0f, 3.0f);
+			body.rotation = Quaternion.Euler (body.rotation.eulerAngles.x, 3.0f, 3.0f);
 			}
 		}
 		if (Input.GetKey (KeyCode.A) || gm.l) {
@@ -91,14 +91,14 @@ public class PlayerMotoController : MonoBehaviour {
 			
 				ThisTransform.Translate (-Vector3.right * Time.deltaTime * handling);
 				
-			body.rotation = Quaternion.Euler (body.rotation.x, -3.0f, -3.0f);
+			body.rotation = Quaternion.Euler (body.rotation.eulerAngles.x, -3.0f, -3.0f);
 			}
 		}
 
 		// && binds tighter than ||, so holding both keys or having both flags set straightens the
 		// lean.
 		if (Input.GetKey (KeyCode.D)&& Input.GetKey (KeyCode.A) ||gm.r && gm.l)
-			body.rotation = Quaternion.Euler (body.rotation.x,0,0);
+			body.rotation = Quaternion.Euler (body.rotation.eulerAngles.x,0,0);
 
 		// Releasing either key snaps the whole body rotation to zero.
 		if (Input.GetKeyUp (KeyCode.D) || Input.GetKeyUp (KeyCode.A)) 
@@ -112,18 +112,18 @@ public class PlayerMotoController : MonoBehaviour {
 
 
 		}
-		body.rotation = Quaternion.Euler (0.0f, body.rotation.y, body.rotation.z);
+		body.rotation = Quaternion.Euler (0.0f, body.rotation.eulerAngles.y, body.rotation.eulerAngles.z);
 		if (Input.GetKey (KeyCode.W) || gm.f) {
 			if (speed < maxSpeed) {
 				speed += Time.deltaTime * 10 * acceleration;
-				body.rotation = Quaternion.Euler (-2.0f, body.rotation.y, body.rotation.z);
+				body.rotation = Quaternion.Euler (-2.0f, body.rotation.eulerAngles.y, body.rotation.eulerAngles.z);
 			}
 			SoundManager.Instance.Sound (1);
 		}
 		if (Input.GetKey (KeyCode.S) || gm.s) {
 			if (speed > 1f) {
 				speed -= Time.deltaTime * 10 * acceleration;
-				body.rotation = Quaternion.Euler (2.0f, body.rotation.y, body.rotation.z);
+				body.rotation = Quaternion.Euler (2.0f, body.rotation.eulerAngles.y, body.rotation.eulerAngles.z);
 			}
 
 		}
