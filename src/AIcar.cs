@@ -97,11 +97,11 @@ public class AIcar : MonoBehaviour {
         {
             if (angle > 0)
             {
-                angle -= 0.6f;
+                angle = Mathf.Max(angle - 0.6f, 0);
             }
             if (angle < 0)
             {
-                angle += 0.6f;
+                angle = Mathf.Min(angle + 0.6f, 0);
             }
         }
         else

@@ -124,14 +124,13 @@ public class PlayerCarController : MonoBehaviour {
 									ThisTransform.Translate (-Vector3.right * Time.deltaTime * handling);
 							}
 					}
-					// With no steering, both checks run in the same frame. From 1 the angle goes
-					// to 0.4, and after that 0.4 → -0.2 → 0.4, so it settles at 0.4 instead of 0.
+					// With no steering, the tilt eases back by 0.6 a frame and stops at 0.
 					if (!Input.GetKey (KeyCode.A) && !Input.GetKey (KeyCode.D) && !gm.r && !gm.l) {
 							if (angle > 0) {
-									angle -= 0.6f;
+									angle = Mathf.Max (angle - 0.6f, 0);
 							}
 							if (angle < 0) {
-									angle += 0.6f;
+									angle = Mathf.Min (angle + 0.6f, 0);
 							}
 					}
 					body.rotation = Quaternion.Euler (body.rotation.eulerAngles.x, -angle, 0.0f);
