@@ -182,8 +182,8 @@ public class BotsCarController : MonoBehaviour
                     if(movingspeed > 0)
                     {
                         // For example, a gap of 2 with speed 1000 and a 0.02 step drops
-                        // movingspeed by 10.
-                        movingspeed -= Time.deltaTime * speed / (hit.transform.position.z - _tr.position.z);
+                        // movingspeed by 10, but not below 0.
+                        movingspeed = Mathf.Max(movingspeed - Time.deltaTime * speed / (hit.transform.position.z - _tr.position.z), 0);
                     }
                 }
                 else
