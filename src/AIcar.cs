@@ -60,8 +60,8 @@ public class AIcar : MonoBehaviour {
         {
             attacktimer = 0.6f;
             GameObject attack_bullet = Instantiate(bullet, fire.transform.position, Quaternion.identity) as GameObject;
-            attack_bullet.transform.localRotation.SetEulerRotation(1, 0, 0);
-            attack_bullet.GetComponent<Rigidbody>().AddForce(transform.position.x, transform.position.y, 300, ForceMode.Impulse);
+            attack_bullet.transform.localRotation = Quaternion.Euler(1, 0, 0);
+            attack_bullet.GetComponent<Rigidbody>().AddForce(0, 0, 300, ForceMode.Impulse);
         }
     }
 
@@ -200,8 +200,8 @@ public class AIcar : MonoBehaviour {
                 attacktimer = 0.2f;
                 fire.SetActive(true);
                 GameObject attack_bullet = Instantiate(bullet, fire.transform.position, Quaternion.identity) as GameObject;
-                attack_bullet.transform.localRotation.SetEulerRotation(1, 0, 0);
-                attack_bullet.GetComponent<Rigidbody>().AddForce(transform.position.x, transform.position.y, -300, ForceMode.Impulse);
+                attack_bullet.transform.localRotation = Quaternion.Euler(1, 0, 0);
+                attack_bullet.GetComponent<Rigidbody>().AddForce(0, 0, -300, ForceMode.Impulse);
             }
             else
             {

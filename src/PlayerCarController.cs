@@ -63,8 +63,8 @@ public class PlayerCarController : MonoBehaviour {
 			if (attacktimer <= 0) {
 					attacktimer = 0.2f;
 					GameObject BB = Instantiate (bullet, fire.transform.position, Quaternion.identity) as GameObject;
-					BB.transform.localRotation.SetEulerRotation (1.0f, 0.0f, 0.0f);
-					BB.GetComponent<Rigidbody> ().AddForce (body.position.x, body.position.y, 300.0f, ForceMode.Impulse);
+					BB.transform.localRotation = Quaternion.Euler (1.0f, 0.0f, 0.0f);
+					BB.GetComponent<Rigidbody> ().AddForce (0.0f, 0.0f, 300.0f, ForceMode.Impulse);
 			}
 	}
 

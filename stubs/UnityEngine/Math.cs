@@ -74,8 +74,6 @@ namespace UnityEngine
             return (float)(d < 0 ? d + 360 : d);
         }
 
-        public void SetEulerRotation(float x, float y, float z) { this = Euler(x, y, z); }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
