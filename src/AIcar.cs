@@ -80,7 +80,8 @@ public class AIcar : MonoBehaviour {
 	}
     void OnDestroy()
     {
-        // Every removal re-arms the spawner with a delay of 10 to 15 s.
+        // Every removal re-arms the spawner with a delay of 10 to 15 s, if a teardown has not removed it.
+        if (FindObjectOfType<MapGenerator>() == null) return;
         FindObjectOfType<MapGenerator>().needtospawn = true;
         FindObjectOfType<MapGenerator>().timer = Random.RandomRange(10f,15f);
     }
@@ -208,6 +209,10 @@ public class AIcar : MonoBehaviour {
                 fire.SetActive(false);
             }
 
+        }
+        else
+        {
+            fire.SetActive(false);
         }
     }
     IEnumerator BoomPart(float sec)                   // Смерть
