@@ -116,7 +116,7 @@ public class BotsCarController : MonoBehaviour
             else
             {
                 GameManager.Instance.healthbarenemy.transform.parent.gameObject.SetActive(false);
-                StartCoroutine(BoomPart(1f));
+                if (!boom.activeSelf) StartCoroutine(BoomPart(1f));
                 Destroy(coll.gameObject);
             }
         }

@@ -123,10 +123,15 @@ public class GameTests : Play
         Wait(3);
         Assert.False(Shown("EnemyBar"));
         bot.GetComponent<BotsCarController>().hp = 1;
-        ShootOnce();
-        Wait(0.5f);
+        bot.transform.position = new Vector3(0, 0, Player.position.z + 40);
+        Do("GameManager.Shoot true");
+        Wait(0.3f);
+        Do("GameManager.Shoot false");
         Assert.True(bot.GetComponent<BotsCarController>().boom.activeSelf);
-        Wait(1);
+        // A second bullet hits within the explosion's second; a 0.3 s frame, as a hitch gives,
+        // ends both of their waits at once.
+        Wait(0.8f);
+        Engine.Frame(0.3f);
         Assert.False(bot);
         Assert.Equal(5 * (1 + 1) + 0 + 1, Game.money);
         Assert.Equal("11", Label("Score_icone"));
