@@ -81,9 +81,10 @@ public class AIcar : MonoBehaviour {
     void OnDestroy()
     {
         // Every removal re-arms the spawner with a delay of 10 to 15 s, if a teardown has not removed it.
-        if (FindObjectOfType<MapGenerator>() == null) return;
-        FindObjectOfType<MapGenerator>().needtospawn = true;
-        FindObjectOfType<MapGenerator>().timer = Random.RandomRange(10f,15f);
+        MapGenerator map = FindObjectOfType<MapGenerator>();
+        if (map == null) return;
+        map.needtospawn = true;
+        map.timer = Random.RandomRange(10f,15f);
     }
     void FixedUpdate() {
         attacktimer -= Time.deltaTime;
