@@ -43,6 +43,7 @@ public class PlayerMotoController : MonoBehaviour {
 	private float angle;
 	private Transform cam;
 	private SoundManager sm;
+	private bool keyUp;
 
 	void Start ()
 	{
@@ -55,6 +56,8 @@ public class PlayerMotoController : MonoBehaviour {
 
 	void Update ()
 	{
+		if (Input.GetKeyUp (KeyCode.D) || Input.GetKeyUp (KeyCode.A))
+			keyUp = true;
 		if (!crash) {
 			Accelerate ();
 
@@ -100,9 +103,11 @@ public class PlayerMotoController : MonoBehaviour {
 		if (Input.GetKey (KeyCode.D)&& Input.GetKey (KeyCode.A) ||gm.r && gm.l)
 			body.rotation = Quaternion.Euler (body.rotation.eulerAngles.x,0,0);
 
-		// Releasing either key snaps the whole body rotation to zero.
-		if (Input.GetKeyUp (KeyCode.D) || Input.GetKeyUp (KeyCode.A)) 
+		// Releasing either key (caught in Update) snaps the whole body rotation to zero.
+		if (keyUp) {
 			body.rotation = Quaternion.Euler (0,0,0);
+			keyUp = false;
+		}
 	
 	}
 	void Accelerate ()

@@ -360,6 +360,16 @@ public class GameTests : Play
         moto.maxSpeed = 40;
         moto.acceleration = 4;
         moto.handling = 5;
+        // A release lands once on each frame of the six, one of them without a physics step.
+        for (int i = 0; i < 6; i++)
+        {
+            Do("press D");
+            Wait(3 / 60f);
+            Assert.Equal(3, moto.body.rotation.eulerAngles.y, 0);
+            Do("release D");
+            Wait(2 / 60f);
+            Assert.Equal(0, moto.body.rotation.eulerAngles.y, 0);
+        }
         bike.transform.position = new Vector3(-5, 0, 10);
         Do("GameManager.F true");
         Do("GameManager.R true");
