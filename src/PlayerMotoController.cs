@@ -158,6 +158,8 @@ public class PlayerMotoController : MonoBehaviour {
 				// Setting crash stops all driving in Update and FixedUpdate.
 				crash = true;
 				GameManager.Instance.Loose();
+				// As GameManager does, so that its Update doesn't end the run and bank the money again.
+				GameManager.Instance.health = 100;
 			SoundManager.Instance.Sound (2);
 			} else { 
 				SoundManager.Instance.Sound (2);

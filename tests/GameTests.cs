@@ -383,8 +383,12 @@ public class GameTests : Play
         Assert.False(bot);
         Assert.Equal(80, Game.health);
         Game.health = 20;
+        Game.money = 7;
+        // Two cars rammed in one step: the second finds 0 health, and the run is banked once.
+        Place(Map.botsCar[0], bike.transform.position.x, bike.transform.position.z - Player.position.z + 3);
         Place(Map.botsCar[0], bike.transform.position.x, bike.transform.position.z - Player.position.z + 3);
         Wait(0.1f);
         Assert.True(Shown("panel_Win_Crash"));
+        Assert.Equal(7, Pref("money"));
     }
 }
