@@ -59,7 +59,7 @@ public class AIcar : MonoBehaviour {
         if (attacktimer <= 0)
         {
             attacktimer = 0.6f;
-            GameObject attack_bullet = Instantiate(bullet, fire.transform.position, Quaternion.identity) as GameObject;
+            GameObject attack_bullet = Instantiate(bullet, fire.transform.position, Quaternion.identity);
             attack_bullet.transform.localRotation = Quaternion.Euler(1, 0, 0);
             attack_bullet.GetComponent<Rigidbody>().AddForce(0, 0, 300, ForceMode.Impulse);
         }
@@ -201,7 +201,7 @@ public class AIcar : MonoBehaviour {
             {
                 attacktimer = 0.2f;
                 fire.SetActive(true);
-                GameObject attack_bullet = Instantiate(bullet, fire.transform.position, Quaternion.identity) as GameObject;
+                GameObject attack_bullet = Instantiate(bullet, fire.transform.position, Quaternion.identity);
                 attack_bullet.transform.localRotation = Quaternion.Euler(1, 0, 0);
                 attack_bullet.GetComponent<Rigidbody>().AddForce(0, 0, -300, ForceMode.Impulse);
             }

@@ -8,7 +8,7 @@ public class BlockTriger : MonoBehaviour
     private Transform player;
 	void Start ()
     {
-        mg = FindObjectOfType(typeof(MapGenerator)) as MapGenerator;
+        mg = FindObjectOfType<MapGenerator>();
         player = GameObject.FindGameObjectWithTag("Player").transform;
         StartCoroutine("LifeTime");
 	}

@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour
         player = Instantiate(
             PlayerCars[PlayerPrefs.GetInt("currCar")],
             new Vector3(0, 0f, 10f),
-            Quaternion.identity) as GameObject;
+            Quaternion.identity);
 
         // Stats come from per-car keys. For example, car index 2 reads "MaxSpeedCar2", "Health2"
         // and "Damage2".
@@ -338,7 +338,7 @@ public class GameManager : MonoBehaviour
                 // The label shows the capacity left. For example, overheat 35 gives "65%" and a
                 // fill of 0.65.
                 overheattext.text = Mathf.FloorToInt(100 - overheat).ToString() + "%";
-                overheatbar.GetComponent<Image>().fillAmount = 1 - (float)overheat / 100f;
+                overheatbar.GetComponent<Image>().fillAmount = 1 - overheat / 100f;
             }
         }
         else
@@ -352,7 +352,7 @@ public class GameManager : MonoBehaviour
                 // 3.3 s.
                 overheat -= 30 * Time.deltaTime;
                 overheattext.text = Mathf.FloorToInt(100 - overheat).ToString() + "%";
-                overheatbar.GetComponent<Image>().fillAmount = 1 - (float)overheat / 100f;
+                overheatbar.GetComponent<Image>().fillAmount = 1 - overheat / 100f;
                 if (overheat <= 0)
                 {
                     overheat = 0;

@@ -53,7 +53,7 @@ public class MapGenerator : MonoBehaviour
         if (PlayerPrefs.GetInt("currmap") == 3)
         {
             GameObject block = Instantiate(block_Jungle[Random.Range(0, block_Jungle.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             // Child index 3 of every block prefab marks its end, so each prefab needs at least
             // four children.
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
@@ -62,21 +62,21 @@ public class MapGenerator : MonoBehaviour
         if (PlayerPrefs.GetInt("currmap") == 0)
         {
             GameObject block = Instantiate(block_Winter[Random.Range(0, block_Winter.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
 
         if (PlayerPrefs.GetInt("currmap") == 2)
         {
             GameObject block = Instantiate(block_Desert[Random.Range(0, block_Desert.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
 
         if (PlayerPrefs.GetInt("currmap") == 1)
         {
             GameObject block = Instantiate(block_Grass[Random.Range(0, block_Grass.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z + 20),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
     }
@@ -85,7 +85,7 @@ public class MapGenerator : MonoBehaviour
         if (PlayerPrefs.GetInt("currmap") == 3)
         {
             GameObject block = Instantiate(block_Jungle[Random.Range(0, block_Jungle.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
 
         }
@@ -93,7 +93,7 @@ public class MapGenerator : MonoBehaviour
         if (PlayerPrefs.GetInt("currmap") == 0)
         {
             GameObject block = Instantiate(block_Winter[Random.Range(0, block_Winter.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
 
         }
@@ -101,7 +101,7 @@ public class MapGenerator : MonoBehaviour
         if (PlayerPrefs.GetInt("currmap") == 2)
         {
             GameObject block = Instantiate(block_Desert[Random.Range(0, block_Desert.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
 
         }
@@ -109,7 +109,7 @@ public class MapGenerator : MonoBehaviour
         if (PlayerPrefs.GetInt("currmap") == 1)
         {
             GameObject block = Instantiate(block_Grass[Random.Range(0, block_Grass.Length)], new Vector3(spawnPoint.x, spawnPoint.y, spawnPoint.z),
-            Quaternion.Euler(270, -90, 0)) as GameObject;
+            Quaternion.Euler(270, -90, 0));
             spawnPoint = new Vector3(block.transform.GetChild(3).position.x, block.transform.GetChild(3).position.y, block.transform.GetChild(3).position.z);
         }
     }

@@ -717,7 +717,7 @@ public class MenuManager : MonoBehaviour {
         
         // Scene index 1 must be the gameplay scene in the build settings.
         Application.LoadLevel(1);
-        (FindObjectOfType(typeof(LANRIDORFlurry)) as LANRIDORFlurry).pSetEventStr("Tap Play Game");
+        FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Tap Play Game");
     }
 
     public void GameMode(int n)

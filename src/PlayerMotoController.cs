@@ -152,7 +152,7 @@ public class PlayerMotoController : MonoBehaviour {
 			// Health is checked before the flat 20 damage is applied. From 20, one hit leaves 0
 			// and the next hit triggers the crash branch.
 			if (GameManager.Instance.health <= 0) {
-				(FindObjectOfType (typeof(CameraController)) as CameraController).Speed (speed, transform.position.z);
+				FindObjectOfType<CameraController> ().Speed (speed, transform.position.z);
 				rb.velocity = new Vector3 (0, 0, 30);
 				rb.AddForce (-Vector3.forward * 25, ForceMode.Impulse);
 				// Setting crash stops all driving in Update and FixedUpdate.
