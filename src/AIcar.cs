@@ -283,11 +283,11 @@ public class AIcar : MonoBehaviour {
                 // Keeps the enemy bar visible for 3 s after the last hit.
                 GameManager.Instance.healthbarenemytimer = 3f;
                  GameManager.Instance.healthbarenemy.transform.parent.gameObject.SetActive(true);
-                float a = hp / hpmax ;
-                GameManager.Instance.healthbarenemybar.GetComponent<Image>().fillAmount = a;
+                float hpar = hp / hpmax ;
+                GameManager.Instance.healthbarenemybar.GetComponent<Image>().fillAmount = hpar;
                 // The label is floored: 37/120 = 0.308 shows "30%".
-                a = Mathf.FloorToInt(a * 100);
-                GameManager.Instance.healthbarenemy.text = a.ToString() + "%";
+                hpar = Mathf.FloorToInt(hpar * 100);
+                GameManager.Instance.healthbarenemy.text = hpar.ToString() + "%";
                 Destroy(coll.gameObject);
             }
             else

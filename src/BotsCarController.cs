@@ -14,7 +14,7 @@ public class BotsCarController : MonoBehaviour
     private Transform player;
 
 
-    int speed = 1000;
+    int brakeforce = 1000;
     float movingspeed = 50;
     float wheelspeed = 1000;
 
@@ -171,9 +171,9 @@ public class BotsCarController : MonoBehaviour
     /// </summary>
     void RayCaster()
     {
-        Vector3 i = new Vector3(_tr.position.x, _tr.position.y + 1, _tr.position.z);
+        Vector3 origin = new Vector3(_tr.position.x, _tr.position.y + 1, _tr.position.z);
 
-        if (Physics.Raycast(i, Vector3.forward, out hit))
+        if (Physics.Raycast(origin, Vector3.forward, out hit))
         {
             if(hit.transform.tag == "botcar")
             {
@@ -181,9 +181,9 @@ public class BotsCarController : MonoBehaviour
                 {
                     if(movingspeed > 0)
                     {
-                        // For example, a gap of 2 with speed 1000 and a 0.02 step drops
+                        // For example, a gap of 2 with brakeforce 1000 and a 0.02 step drops
                         // movingspeed by 10, but not below 0.
-                        movingspeed = Mathf.Max(movingspeed - Time.deltaTime * speed / (hit.transform.position.z - _tr.position.z), 0);
+                        movingspeed = Mathf.Max(movingspeed - Time.deltaTime * brakeforce / (hit.transform.position.z - _tr.position.z), 0);
                     }
                 }
                 else

@@ -25,7 +25,7 @@ public class CameraController : MonoBehaviour
 
     bool isCrash;
     float speed;
-    GameObject foo;
+    GameObject driftPoint;
     float crashpoint;
     public Vector3 outlength;
     // Use this for initialization
@@ -34,7 +34,7 @@ public class CameraController : MonoBehaviour
         aim = GameObject.FindGameObjectWithTag("Player").transform;
         // Empty helper object. After a crash it is moved forward and the camera trails 9 units
         // behind its z.
-        foo = new GameObject();
+        driftPoint = new GameObject();
     }
 
     void FixedUpdate()
@@ -59,29 +59,29 @@ public class CameraController : MonoBehaviour
         }
         else
         {
-            // The 0.1 is added after the multiply, so foo advances at least 0.1 per step even at
-            // speed 0.
-            foo.transform.Translate(Vector3.forward * (Time.deltaTime * speed+0.1f));
+            // The 0.1 is added after the multiply, so driftPoint advances at least 0.1 per step
+            // even at speed 0.
+            driftPoint.transform.Translate(Vector3.forward * (Time.deltaTime * speed+0.1f));
             transform.position = new Vector3(
                 transform.position.x,
                 transform.position.y,
-                foo.transform.position.z-9f);
+                driftPoint.transform.position.z-9f);
         }
 
     }
 
     /// <summary>
-    /// v is the z where the drift starts. spd is its forward speed.
+    /// z is where the drift starts. spd is its forward speed.
     /// </summary>
-    public void Speed(float spd,float v)
+    public void Speed(float spd,float z)
     {
         isCrash = true;
         speed = spd;
-        foo.transform.position = new Vector3(
+        driftPoint.transform.position = new Vector3(
                0,
                0,
-               v);
-        crashpoint = v;
+               z);
+        crashpoint = z;
     }
 
 }

@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
     float overheat;
     public Text overheattext;
     public GameObject overheatbar;
-    int num;
+    int pauseCount;
     bool first;
     float  totalDistance, totalscore;
     float initialDistance;
@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour
     {
         first = true;
 
-        num = 0;
+        pauseCount = 0;
         enemykilled = 0;
         //Create Car
         Time.timeScale = 1;
@@ -247,16 +247,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// num is checked before it is incremented, so the ad shows on the 2nd, 6th, 10th and later
-    /// pauses.
+    /// pauseCount is checked before it is incremented, so the ad shows on the 2nd, 6th, 10th and
+    /// later pauses.
     /// </summary>
     public void Pause()
     {
-        if(num%4 == 1)
+        if(pauseCount%4 == 1)
         {
             GBNHZshow.Instance.ShowNow();
         }
-        num++;
+        pauseCount++;
 
     }
 
@@ -324,9 +324,9 @@ public class GameManager : MonoBehaviour
                     PlayerCarController.Instance.fire.SetActive(true);
                 PlayerCarController.Instance.shootbullet();
                 SoundManager.Instance.Sound(3);
-                int scoreadd = 1;
-                if (overheat + scoreadd < 100)
-                    overheat += scoreadd;
+                int heatadd = 1;
+                if (overheat + heatadd < 100)
+                    overheat += heatadd;
                 else
                 {
                     overheat = 100;

@@ -62,9 +62,9 @@ public class PlayerCarController : MonoBehaviour {
 			// shots per second.
 			if (attacktimer <= 0) {
 					attacktimer = 0.2f;
-					GameObject BB = Instantiate (bullet, fire.transform.position, Quaternion.identity);
-					BB.transform.localRotation = Quaternion.Euler (1.0f, 0.0f, 0.0f);
-					BB.GetComponent<Rigidbody> ().AddForce (0.0f, 0.0f, 300.0f, ForceMode.Impulse);
+					GameObject attack_bullet = Instantiate (bullet, fire.transform.position, Quaternion.identity);
+					attack_bullet.transform.localRotation = Quaternion.Euler (1.0f, 0.0f, 0.0f);
+					attack_bullet.GetComponent<Rigidbody> ().AddForce (0.0f, 0.0f, 300.0f, ForceMode.Impulse);
 			}
 	}
 

@@ -4,17 +4,17 @@ public class ShowHide : MonoBehaviour {
 
 	public GameObject[] menu;
 	public GameObject btn1, btn2;
-	bool b;
+	bool anyShown;
 	int i;
 	// Update is called once per frame
 	void Update () {
-		b = false;
+		anyShown = false;
 		foreach(GameObject g in menu){
 			if(g.activeSelf){
-				b = true;
+				anyShown = true;
 			}
 		}
-		if(b){
+		if(anyShown){
 			if(!btn1.activeSelf){
 				btn1.SetActive(true);
 			}
